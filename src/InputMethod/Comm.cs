@@ -62,6 +62,8 @@ namespace InputMethod
         static Comm()
         {
             LicenseManager.Validate(typeof(Comm));
+            // 配置文件和HardID_Tc33.txt放在插件所在目录
+            ProgramPath = CadExtensions.GetCurrentPath();
         }
     }
 }

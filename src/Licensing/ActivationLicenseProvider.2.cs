@@ -146,57 +146,57 @@ namespace Licensing {
 				if (useSystem) {
 					// Each hardware segment takes bytes 3 and 11 of the hash, and filler segments
 					// read indices up to 15, so the hash must be at least 16 bytes long.
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetSystemIdentity()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetSystemIdentity()));
 					key = hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else key = ResourceDecryptor.DecryptString(720);
 				if (useBoard) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetBoardSerial()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetBoardSerial()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else {
 					// Fallback segment: with the board unused, the segment comes from a hash of
 					// the partial key rather than from hardware. Each slot takes different byte
 					// indices, so two disabled slots do not repeat the same pair.
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0x6].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0x7].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				}
 				if (useSecondId) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetDiskSerial()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetDiskSerial()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0xf].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0x7].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				}
 				if (useCpu) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetCpuIdentity()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetCpuIdentity()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0x2].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xe].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				}
 				if (useFourthId) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetDiskSerial2()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetDiskSerial2()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0x1].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0x9].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				}
 				// The last segment adds no trailing separator, which keeps the key at six segments
 				// and five separators.
 				if (useBios) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetBiosSerial()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetBiosSerial()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716));
 				} else {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0x6].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0x8].ToString(ResourceDecryptor.DecryptString(716));
 				}
@@ -225,54 +225,54 @@ namespace Licensing {
 				if (useCache && cachedSerialB != null && cachedSerialB.Length >= 6 * 5 - 1) return FormatKeySegments(cachedSerialB, useBoard, useSecondId, useCpu, useFourthId, useSystem, useBios);
 				string key = "";
 				if (useSystem) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetSystemIdentity()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetSystemIdentity()));
 					key = hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else key = ResourceDecryptor.DecryptString(720);
 				if (useBoard) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetBoardSerial()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetBoardSerial()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0x6].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0x7].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				}
 				if (useSecondId) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetDiskSerial()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetDiskSerial()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0xf].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0x7].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				}
 				if (useCpu) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetCpuIdentity()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetCpuIdentity()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0x2].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xe].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				}
 				if (useFourthId) {
 					// A key made here matches a variant A key only when useFourthId is false,
 					// because this slot hashes a different identifier.
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetDeviceId()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetDeviceId()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0x1].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0x9].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				}
 				if (useBios) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetBiosSerial()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetBiosSerial()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716));
 				} else {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0x6].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0x8].ToString(ResourceDecryptor.DecryptString(716));
 				}
@@ -295,31 +295,31 @@ namespace Licensing {
 				// Filler for a disabled slot is hashed from the key built so far. Every filler
 				// therefore depends on all earlier segments, and reordering the segments or
 				// changing a separator alters every later filler.
-				byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+				byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 				key += hash[0x6].ToString(ResourceDecryptor.DecryptString(716));
 				key += hash[0x7].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 			}
 			if (useSecondId) key += serial.Substring(0xa, 0x4) + ResourceDecryptor.DecryptString(368);
 			else {
-				byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+				byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 				key += hash[0xf].ToString(ResourceDecryptor.DecryptString(716));
 				key += hash[0x7].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 			}
 			if (useCpu) key += serial.Substring(0xf, 0x4) + ResourceDecryptor.DecryptString(368);
 			else {
-				byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+				byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 				key += hash[0x2].ToString(ResourceDecryptor.DecryptString(716));
 				key += hash[0xe].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 			}
 			if (useFourthId) key += serial.Substring(0x14, 0x4) + ResourceDecryptor.DecryptString(368);
 			else {
-				byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+				byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 				key += hash[0x1].ToString(ResourceDecryptor.DecryptString(716));
 				key += hash[0x9].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 			}
 			if (useBios) key += serial.Substring(0x19, 0x4);
 			else {
-				byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+				byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 				key += hash[0x6].ToString(ResourceDecryptor.DecryptString(716));
 				key += hash[0x8].ToString(ResourceDecryptor.DecryptString(716));
 			}
@@ -335,52 +335,52 @@ namespace Licensing {
 				if (useCache && (cachedSerialC != null) && (cachedSerialC.Length >= 6 * 5 - 1)) return FormatKeySegments(cachedSerialC, useBoard, useSecondId, useCpu, useFourthId, useSystem, useBios);
 				string key = "";
 				if (useSystem) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetSystemIdentity()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetSystemIdentity()));
 					key = hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else key = ResourceDecryptor.DecryptString(720);
 				if (useBoard) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetBoardSerial()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetBoardSerial()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0x6].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0x7].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				}
 				if (useSecondId) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetMacAddress()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetMacAddress()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0xf].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0x7].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				}
 				if (useCpu) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetCpuIdentity()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetCpuIdentity()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0x2].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xe].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				}
 				if (useFourthId) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetMacAddress2()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetMacAddress2()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				} else {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0x1].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0x9].ToString(ResourceDecryptor.DecryptString(716)) + ResourceDecryptor.DecryptString(368);
 				}
 				if (useBios) {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(GetBiosSerial()));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(GetBiosSerial()));
 					key += hash[0x3].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0xb].ToString(ResourceDecryptor.DecryptString(716));
 				} else {
-					byte[] hash = ResourceDecryptor.dn(System.Text.Encoding.Unicode.GetBytes(key));
+					byte[] hash = ResourceDecryptor.ComputeHash(System.Text.Encoding.Unicode.GetBytes(key));
 					key += hash[0x6].ToString(ResourceDecryptor.DecryptString(716));
 					key += hash[0x8].ToString(ResourceDecryptor.DecryptString(716));
 				}

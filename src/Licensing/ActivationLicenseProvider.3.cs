@@ -6,6 +6,7 @@ namespace Licensing
     using System.IO;
     using System.Management;
     using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
     using System.Security.Cryptography;
     using System.Text;
     using App.Resources;
@@ -57,20 +58,20 @@ namespace Licensing
             {
                 try
                 {
-                    MachineKey = GetProcessorInfo();
+                    MachineKey = GetBiosSerial();
                 }
                 catch
                 {
                     try
                     {
-                        MachineKey = GetNetworkAdapterName();
+                        MachineKey = GetDiskSerial();
                     }
                     catch
                     {
                         
                         try
                         {
-                            MachineKey = GetProcessorId();
+                            MachineKey = GetCpuIdentity();
                         }
                         catch
                         {
@@ -156,7 +157,7 @@ namespace Licensing
 
         static string ReadRecord(string fileName, string nPath)
         {
-            uint handle = CreateFile(fileName + ResourceDecryptor.DecryptString(316) + nPath, 0x80000000, 1, IntPtr.Zero, 3, 0, IntPtr.Zero);
+            uint handle = CreateFile(fileName + ResourceDecryptor.DecryptString(316) + nPath, 0x80000000, 1u, IntPtr.Zero, 3u, 0u, IntPtr.Zero);
             if (handle != uint.MaxValue)
             {
                 uint size = GetFileSize(handle, IntPtr.Zero);
@@ -173,16 +174,16 @@ namespace Licensing
         {
             uint bytesWritten = 0;
             byte[] buffer = Encoding.ASCII.GetBytes(data);
-            uint handle = CreateFile(path + ResourceDecryptor.DecryptString(316) + nPath, 0x40000000, 2, IntPtr.Zero, 2, 0, IntPtr.Zero);
+            uint handle = CreateFile(path + ResourceDecryptor.DecryptString(316) + nPath, 0x40000000, 2u, IntPtr.Zero, 2u, 0u, IntPtr.Zero);
             bool written = WriteFile(handle, buffer, (uint)buffer.Length, ref bytesWritten, IntPtr.Zero);
             CloseHandle(handle);
             if (!written) return 33;
             return bytesWritten;
         }
 
-        static string GetProcessorId()
+        static string GetCpuIdentity()
         {
-            if (processorIdLoaded == false)
+            if (cpuIdentityLoaded == false)
             {
                 try
                 {
@@ -203,38 +204,38 @@ namespace Licensing
                             { }
                         }
                     }
-                    processorId = result;
+                    cpuIdentity = result;
                 }
                 catch
                 { }
-                processorIdLoaded = true;
+                cpuIdentityLoaded = true;
             }
-            if (processorId == string.Empty) processorId = "";
-            return processorId;
+            if (cpuIdentity == string.Empty) cpuIdentity = "";
+            return cpuIdentity;
         }
 
-        static string GetProcessorInfo()
+        static string GetBiosSerial()
         {
-            if (processorInfoLoaded == false)
+            if (biosSerialLoaded == false)
             {
-                processorInfoLoaded = true;
+                biosSerialLoaded = true;
                 try
                 {
                     ManagementObjectCollection mi = GetWmiInstances(ResourceDecryptor.DecryptString(756));
-                    processorInfo = ReadWmiProperty(mi, ResourceDecryptor.DecryptString(760)) +
+                    biosSerial = ReadWmiProperty(mi, ResourceDecryptor.DecryptString(760)) +
                         ReadWmiProperty(mi, ResourceDecryptor.DecryptString(764)) +
                         ReadWmiProperty(mi, ResourceDecryptor.DecryptString(768));
                 }
                 catch
                 { }
-                if (processorInfo == string.Empty) processorInfo = "";
+                if (biosSerial == string.Empty) biosSerial = "";
             }
-            return processorInfo;
+            return biosSerial;
         }
 
-        static string GetWmiMacAddress()
+        static string GetMacAddress2()
         {
-            if (wmiMacAddressLoaded == false)
+            if (cachedMacAddressLoaded == false)
             {
                 try
                 {
@@ -259,15 +260,15 @@ namespace Licensing
                             { }
                         }
                     }
-                    wmiMacAddress = result;
+                    cachedMacAddress = result;
                 }
                 catch
                 {
                 }
-                wmiMacAddressLoaded = true;
+                cachedMacAddressLoaded = true;
             }
-            if (wmiMacAddress == string.Empty) wmiMacAddress = "";
-            return wmiMacAddress;
+            if (cachedMacAddress == string.Empty) cachedMacAddress = "";
+            return cachedMacAddress;
         }
 
         internal static bool IsKnownMac(string mac)
@@ -276,9 +277,9 @@ namespace Licensing
             return false;
         }
 
-        static string GetPrimaryMacAddress()
+        static string GetMacAddress()
         {
-            if (primaryMacAddressLoaded == false)
+            if (macAddressLoaded == false)
             {
                 try
                 {
@@ -343,19 +344,19 @@ namespace Licensing
                             if (l > 0) xmac += ResourceDecryptor.DecryptString(368);
                             xmac += retMac.Substring(l * 2, 2);
                         }
-                        primaryMacAddress = xmac;
+                        macAddress = xmac;
                     }
                     else
-                        primaryMacAddress = GetWmiMacAddress();
+                        macAddress = GetMacAddress2();
                 }
                 catch
                 {
-                    primaryMacAddress = GetWmiMacAddress();
+                    macAddress = GetMacAddress2();
                 }
-                primaryMacAddressLoaded = true;
-                if (primaryMacAddress == string.Empty) primaryMacAddress = "";
+                macAddressLoaded = true;
+                if (macAddress == string.Empty) macAddress = "";
             }
-            return primaryMacAddress;
+            return macAddress;
         }
 
         internal static string QueryWmiProperty(string cName, string prop)
@@ -422,49 +423,49 @@ namespace Licensing
             return mc.GetInstances();
         }
 
-        static string GetBaseBoardInfo()
+        static string GetBoardSerial()
         {
-            if (baseBoardInfoLoaded == false)
+            if (boardSerialLoaded == false)
             {
                 try
                 {
-                    baseBoardInfoLoaded = true;
+                    boardSerialLoaded = true;
                     ManagementObjectCollection mi = GetWmiInstances(ResourceDecryptor.DecryptString(800));
-                    baseBoardInfo = ReadWmiProperty(mi, ResourceDecryptor.DecryptString(764)) +
+                    boardSerial = ReadWmiProperty(mi, ResourceDecryptor.DecryptString(764)) +
                         ReadWmiProperty(mi, ResourceDecryptor.DecryptString(804)) +
                         ReadWmiProperty(mi, ResourceDecryptor.DecryptString(808)) +
                         ReadWmiProperty(mi, ResourceDecryptor.DecryptString(812));
                 }
                 catch
                 {
-                    baseBoardInfo = "";
+                    boardSerial = "";
                 }
             }
-            return baseBoardInfo;
+            return boardSerial;
         }
 
-        static string GetProductUuid()
+        static string GetSystemIdentity()
         {
-            if (productUuidLoaded == false)
+            if (hasSerialText == false)
             {
                 try
                 {
-                    productUuidLoaded = true;
-                    productUuid = QueryWmiProperty(ResourceDecryptor.DecryptString(816), ResourceDecryptor.DecryptString(768));
+                    hasSerialText = true;
+                    serialText = QueryWmiProperty(ResourceDecryptor.DecryptString(816), ResourceDecryptor.DecryptString(768));
                 }
                 catch
                 {
-                    productUuid = "";
+                    serialText = "";
                 }
             }
-            return productUuid;
+            return serialText;
         }
 
-        static string GetNetworkAdapterName()
+        static string GetDiskSerial()
         {
-            if (networkAdapterNameLoaded == true) return networkAdapterName;
-            networkAdapterNameLoaded = true;
-            networkAdapterName = "";
+            if (diskSerialLoaded == true) return diskSerial;
+            diskSerialLoaded = true;
+            diskSerial = "";
             try
             {
                 System.Collections.ArrayList devices = new System.Collections.ArrayList();
@@ -491,8 +492,8 @@ ManagementObjectSearcher(ResourceDecryptor.DecryptString(820));
                                     object name = obj[ResourceDecryptor.DecryptString(768)];
                                     if (name == null || name.ToString() == string.Empty || name.ToString()[0] == Convert.ToChar(31))
                                         break;
-                                    networkAdapterName = name.ToString().Trim();
-                                    return networkAdapterName;
+                                    diskSerial = name.ToString().Trim();
+                                    return diskSerial;
                                 }
                         }
                     }
@@ -500,9 +501,56 @@ ManagementObjectSearcher(ResourceDecryptor.DecryptString(820));
             }
             catch
             {
-                networkAdapterName = "";
+                diskSerial = "";
             }
             return "";
+        }
+
+        static string GetDiskSerial2()
+        {
+            if (diskLoaded == false)
+            {
+                diskLoaded = true;
+                diskSerial2 = QueryWmiProperty("Win32_DiskDrive", "SerialNumber").Trim();
+            }
+            return diskSerial2;
+        }
+
+        static string GetDeviceId()
+        {
+            if (deviceIdLoaded == false)
+            {
+                deviceIdLoaded = true;
+                deviceId = QueryWmiProperty("Win32_ComputerSystemProduct", "UUID");
+            }
+            return deviceId;
+        }
+
+        /// <summary>
+        /// The first network adapter's address from GetAdaptersInfo, as upper-case hex digits with
+        /// no separators; "" when there is none.
+        /// </summary>
+        static string ReadAdapterInfo()
+        {
+            long size = 0;
+            GetAdaptersInfo(IntPtr.Zero, ref size);
+            if (size <= 0) return "";
+            IntPtr buffer = Marshal.AllocHGlobal((int)size);
+            try
+            {
+                if (GetAdaptersInfo(buffer, ref size) != 0) return "";
+                // IP_ADAPTER_INFO: Next, ComboIndex, AdapterName[260], Description[132],
+                // AddressLength, Address[8].
+                int addressOffset = IntPtr.Size + 4 + 260 + 132;
+                int length = Math.Min(Marshal.ReadInt32(buffer, addressOffset), 8);
+                string result = "";
+                for (int i = 0; i < length; i++) result += Marshal.ReadByte(buffer, addressOffset + 4 + i).ToString("X2");
+                return result;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(buffer);
+            }
         }
 
         internal static bool IsBlockedKey(string mac)

@@ -20,7 +20,7 @@ namespace Licensing
 							var encrypted = reader.ReadBytes((int)reader.BaseStream.Length);
 							var key = System.Text.Encoding.ASCII.GetBytes("YOUR-32-BYTE-DECRYPTION-KEY-HERE");
 							var iv = System.Text.Encoding.ASCII.GetBytes("YOUR-16-BYTE-IV!");
-							System.Security.Cryptography.SymmetricAlgorithm algorithm = App.Resources.ResourceDecryptor.dm();
+							System.Security.Cryptography.SymmetricAlgorithm algorithm = App.Resources.ResourceDecryptor.CreateAlgorithm();
 							algorithm.Mode = System.Security.Cryptography.CipherMode.CBC;
 							System.Security.Cryptography.ICryptoTransform decryptor = algorithm.CreateDecryptor(key, iv);
 							System.IO.MemoryStream output = new System.IO.MemoryStream();

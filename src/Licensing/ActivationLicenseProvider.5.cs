@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Reflection;
 using System.IO;
-using fi;
+using LicensingCore;
 using System.Net;
 using System.Timers;
 using System.Security.Cryptography;
@@ -16,13 +16,10 @@ using System.Threading;
 using System.ServiceModel;
 using Microsoft.Win32;
 using System.Management;
-using AcadCommandSecurity;
 using System.Diagnostics.Contracts;
-using jV;
-using NORDANIA;
+using LicensingClient;
 using Autodesk.AutoCAD.Runtime;
 using System.Net.Sockets;
-using Autodesk.AutoCAD.Internal;
 
 namespace Licensing {
     internal partial class ActivationLicenseProvider : System.ComponentModel.LicenseProvider
@@ -185,7 +182,7 @@ namespace Licensing {
             {
                 if ((System.DateTime.Now - this.lastSeen).TotalSeconds > this.maxIdleSeconds)
                 {
-                    if (jV.LicenseEventSource.GetInstance().IsInMemory)
+                    if (LicensingClient.LicenseEventSource.GetInstance().IsInMemory)
                         LicenseEventSource.GetInstance().Result = LicenseResult.ConnectionLost;
                     else
                     {
@@ -220,7 +217,7 @@ namespace Licensing {
                         if (response.Length >= 8)
                         {
                             byte[] decrypted = new byte[0];
-                            var algorithm = App.Resources.ResourceDecryptor.CreateCipher();
+                            var algorithm = App.Resources.ResourceDecryptor.CreateAlgorithm();
                             algorithm.Mode = System.Security.Cryptography.CipherMode.CBC;
                             var decryptor = algorithm.CreateDecryptor(EncryptionKey, EncryptionIv);
                             MemoryStream output = new MemoryStream();
@@ -464,19 +461,19 @@ namespace Licensing {
                 }
                 if ((System.DateTime.Now - this.lastSeen).TotalSeconds > this.maxIdleSeconds)
                 {
-                    if (global::jV.LicenseEventSource.GetInstance().IsInMemory)
-                        global::jV.LicenseEventSource.GetInstance().Result = global::fi.LicenseResult.ConnectionLost;
+                    if (global::LicensingClient.LicenseEventSource.GetInstance().IsInMemory)
+                        global::LicensingClient.LicenseEventSource.GetInstance().Result = global::LicensingCore.LicenseResult.ConnectionLost;
                     else
                     {
-                        if (global::jV.LicenseEventSource.GetInstance().GetStorageKind() == global::KU.StorageKind.HDD)
-                            global::jV.LicenseEventSource.GetInstance().WriteToDisk(global::fi.LicenseResult.ConnectionLost);
-                        if (global::jV.LicenseEventSource.GetInstance().GetStorageKind() == global::KU.StorageKind.ExternalAssembly)
-                            global::jV.LicenseEventSource.GetInstance().WriteToAssembly(global::fi.LicenseResult.ConnectionLost);
+                        if (global::LicensingClient.LicenseEventSource.GetInstance().GetStorageKind() == global::KU.StorageKind.HDD)
+                            global::LicensingClient.LicenseEventSource.GetInstance().WriteToDisk(global::LicensingCore.LicenseResult.ConnectionLost);
+                        if (global::LicensingClient.LicenseEventSource.GetInstance().GetStorageKind() == global::KU.StorageKind.ExternalAssembly)
+                            global::LicensingClient.LicenseEventSource.GetInstance().WriteToAssembly(global::LicensingCore.LicenseResult.ConnectionLost);
                     }
 
                     this.StopTimer();
-                    global::jV.LicenseEventSource.RemoveSession(this.instanceId);
-                    global::jV.LicenseEventSource.RaiseLicenseFailed();
+                    global::LicensingClient.LicenseEventSource.RemoveSession(this.instanceId);
+                    global::LicensingClient.LicenseEventSource.RaiseLicenseFailed();
                     ForwardFailure(this.options);
                 }
             }
@@ -520,9 +517,9 @@ namespace Licensing {
                     if ((options.EnableHeartbeat && counter.threshold <= counter.count) || (!options.EnableHeartbeat && counter.count > 0))
                     {
                         if (options != null && options.EnableTamperCheck)
-                            jV.LicenseEventSource.GetInstance().SetResult(LicenseResult.ExpiredStrict);
+                            LicensingClient.LicenseEventSource.GetInstance().SetResult(LicenseResult.ExpiredStrict);
                         else
-                            jV.LicenseEventSource.GetInstance().SetResult(LicenseResult.Expired);
+                            LicensingClient.LicenseEventSource.GetInstance().SetResult(LicenseResult.Expired);
 
                         if (LicenseEventSource.GetInstance().GetStorageKind() == KU.StorageKind.HDD) LicenseEventSource.GetInstance().WriteToDisk(LicenseEventSource.GetInstance().GetResult());
                         if (LicenseEventSource.GetInstance().GetStorageKind() == KU.StorageKind.ExternalAssembly) LicenseEventSource.GetInstance().WriteToAssembly(LicenseEventSource.GetInstance().GetResult());
@@ -587,7 +584,7 @@ namespace Licensing {
             internal void OnDateCheck(object Obj)
             {
                 string message;
-                lock (ActivationLicenseProvider.LockObject())
+                lock (ActivationLicenseProvider.LockObject)
                 {
                     if (System.DateTime.Compare(System.DateTime.Now, this.state.IssueDate) >= 0)
                     {
@@ -670,7 +667,7 @@ namespace Licensing {
                 string message;
 
 
-                lock (ActivationLicenseProvider.LockObject())
+                lock (ActivationLicenseProvider.LockObject)
                 {
                     BeforeUsed = this.state.Seats;
 
@@ -759,7 +756,7 @@ namespace Licensing {
             {
                 int remaining;
                 string message;
-                lock (ActivationLicenseProvider.LockObject())
+                lock (ActivationLicenseProvider.LockObject)
                 {
                     this.state.MajorVersion++;
                     LicenseEventSource.GetInstance().SetLaunchCount(this.state.MajorVersion);

@@ -50,7 +50,7 @@ namespace Licensing
         private static string cachedSerialA;
         private static string cachedSerialB;
         private static string cachedSerialC;
-        private static string cachedSeed;
+        private static string overrideMachineKey;
         private static bool hasUserName;
         private static bool hasHostName;
         private static object StateLock;
@@ -68,17 +68,17 @@ namespace Licensing
         private static string diskSerial;
         private static bool diskSerialLoaded;
         private static string macAddress;
-        private static bool hasTrialText;
-        private static Hashtable TrialEntries;
+        private static bool macAddressLoaded;
+        private static Hashtable knownMacKeys;
         private static string serialText;
         private static bool hasSerialText;
         private static string biosSerial;
         private static bool biosSerialLoaded;
-        private static string contactText;
+        private static string deviceId;
         private static bool deviceIdLoaded;
-        private static Hashtable ExtraEntries;
+        private static Hashtable blockedKeys;
         private static string cachedMacAddress;
-        private static bool hasExtraText;
+        private static bool cachedMacAddressLoaded;
         private static string diskSerial2;
         private static bool diskLoaded;
 
@@ -139,7 +139,7 @@ namespace Licensing
             cachedSerialA = string.Empty;
             cachedSerialB = string.Empty;
             cachedSerialC = string.Empty;
-            cachedSeed = string.Empty;
+            overrideMachineKey = string.Empty;
             hasUserName = false;
             hasHostName = false;
             StateLock = new object();
@@ -158,17 +158,17 @@ namespace Licensing
             diskSerial = "";
             diskSerialLoaded = false;
             macAddress = "";
-            hasTrialText = false;
-            TrialEntries = new Hashtable();
+            macAddressLoaded = false;
+            knownMacKeys = new Hashtable();
             serialText = "";
             hasSerialText = false;
             biosSerial = "";
             biosSerialLoaded = false;
-            contactText = "";
+            deviceId = "";
             deviceIdLoaded = false;
-            ExtraEntries = new Hashtable();
+            blockedKeys = new Hashtable();
             cachedMacAddress = "";
-            hasExtraText = false;
+            cachedMacAddressLoaded = false;
             diskSerial2 = "";
             diskLoaded = false;
         }
@@ -214,7 +214,7 @@ namespace Licensing
             try
             {
                 Monitor.Enter(LockObject, ref tlock);
-                jV.LicenseEventSource.jJ9();
+                LicensingClient.LicenseEventSource.jJ9();
             }
             finally
             {
@@ -227,7 +227,7 @@ namespace Licensing
         /// </summary>
         public override System.ComponentModel.License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
         {
-            jV.LicenseEventSource.Ndl = true;
+            LicensingClient.LicenseEventSource.Ndl = true;
             // This is a reentrancy guard. A call that arrives while a check is in progress,
             // including one raised by creating a licensed type during ResolveLicense, gets a
             // license with empty text at once instead of starting a second check.
@@ -259,7 +259,7 @@ namespace Licensing
             // The guard is cleared only after the direct check has returned, so nested calls made
             // during it still hit the early return above.
             isLicensing = false;
-            jV.LicenseEventSource.jJ9();
+            LicensingClient.LicenseEventSource.jJ9();
             return result;
         }
 
@@ -280,7 +280,7 @@ namespace Licensing
                     // The instance argument is passed as boxed true, and allowExceptions is true,
                     // unlike GetLicense, where the caller's values are passed through.
                     idkls034.ResolveLicense(null, ss3kdjf34, (object)true, true, false, false, false, "", "", null, false, false, false);
-                    jV.LicenseEventSource.jJ9();
+                    LicensingClient.LicenseEventSource.jJ9();
                 }
                 finally
                 {
@@ -316,7 +316,7 @@ namespace Licensing
             // Encoding.Default is the system ANSI code page, so the same non-ASCII text can give
             // different bytes, and so different hashes, on machines with different code pages.
             byte[] mb934 = System.Text.Encoding.Default.GetBytes(e);
-            byte[] hgs43 = ResourceDecryptor.dn(mb934);
+            byte[] hgs43 = ResourceDecryptor.ComputeHash(mb934);
             // BitConverter.ToString writes the bytes as hex pairs joined by hyphens, and the
             // Replace strips the given string from that text.
             return BitConverter.ToString(hgs43).Replace(ResourceDecryptor.DecryptString(368), "");
