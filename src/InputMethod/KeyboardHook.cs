@@ -24,14 +24,12 @@ namespace InputMethod
         {
             if (hookHandle != IntPtr.Zero) return;
             hookProc = KeyboardHookProc;
-            hookHandle = MouseWin32Api.SetWindowsHookEx(MouseWin32Api.WH_KEYBOARD_LL, hookProc, Marshal.GetHINSTANCE(typeof(KeyboardHook).Module), 0);
+            hookHandle = MouseWin32Api.SetHook(MouseWin32Api.WH_KEYBOARD_LL, hookProc);
         }
 
         public void UnKeyboardHook()
         {
-            if (hookHandle == IntPtr.Zero) return;
-            MouseWin32Api.UnhookWindowsHookEx(hookHandle);
-            hookHandle = IntPtr.Zero;
+            MouseWin32Api.Unhook(ref hookHandle);
         }
 
         private int KeyboardHookProc(int nCode, IntPtr wParam, IntPtr lParam)

@@ -24,14 +24,12 @@ namespace InputMethod
         {
             if (hookHandle != IntPtr.Zero) return;
             hookProc = MouseHookProc;
-            hookHandle = MouseWin32Api.SetWindowsHookEx(MouseWin32Api.WH_MOUSE_LL, hookProc, Marshal.GetHINSTANCE(typeof(MouseHook).Module), 0);
+            hookHandle = MouseWin32Api.SetHook(MouseWin32Api.WH_MOUSE_LL, hookProc);
         }
 
         public void UnMouseHook()
         {
-            if (hookHandle == IntPtr.Zero) return;
-            MouseWin32Api.UnhookWindowsHookEx(hookHandle);
-            hookHandle = IntPtr.Zero;
+            MouseWin32Api.Unhook(ref hookHandle);
         }
 
         private int MouseHookProc(int nCode, IntPtr wParam, IntPtr lParam)

@@ -25,6 +25,21 @@ namespace InputMethod
         internal static extern int CallNextHookEx(IntPtr hhk, int nCode, IntPtr wParam, IntPtr lParam);
 
         /// <summary>
+        /// Installs a global hook whose callback runs for every process; the caller keeps proc
+        /// alive as long as the hook.
+        /// </summary>
+        internal static IntPtr SetHook(int idHook, HookProc proc)
+        {
+            return SetWindowsHookEx(idHook, proc, Marshal.GetHINSTANCE(typeof(MouseWin32Api).Module), 0);
+        }
+
+        internal static void Unhook(ref IntPtr hook)
+        {
+            if (hook != IntPtr.Zero) UnhookWindowsHookEx(hook);
+            hook = IntPtr.Zero;
+        }
+
+        /// <summary>
         /// 系统双击时间（毫秒）
         /// </summary>
         [DllImport("user32.dll")]
