@@ -73,7 +73,6 @@ namespace InputMethod
 
         public static void UnBindMouseHook_DbClick_TZWZ()
         {
-            Comm.Mousehook = new MouseHook();
             Comm.Mousehook.UnMouseHook();
             Comm.Mousehook.OnMouseDbClick_TZWZ -= new MouseEventHandler(EventHandlerFun.MouseHook_DbClick_TZWZ);
         }
@@ -145,21 +144,26 @@ namespace InputMethod
                     PromptPointOptions ppo = new PromptPointOptions("\n请点击文字放置位置！");
                     PromptPointResult ppr = doc.Editor.GetPoint(ppo);
                     // On Cancel the method returns inside the using block, so the transaction is
-                    // disposed uncommitted. It also skips the state reset and the switch back to
-                    // English below.
-                    if (ppr.Status == PromptStatus.Cancel) return;
+                    // disposed uncommitted; the state is cleared and the keyboard switched back to
+                    // English first, as below.
+                    if (ppr.Status == PromptStatus.Cancel)
+                    {
+                        Comm.wzkWenZi_State = false;
+                        Ext.SetEnglishLanguage();
+                        return;
+                    }
                     insertPt = ppr.Value;
                     ObjectId id = ObjectId.Null;
                     // The new entity is written through ExtDatabase.AddDBText with height 300,
                     // bottom-left attachment, zero rotation and width factor 0.7.
                     id = ExtDatabase.AddDBText(db, Comm.wzkWenZi_InPutText, "Standard", 300, AttachmentPoint.BottomLeft, 0, 0,
                         insertPt, eTextStyleName.Standard.ToString(), 0.7);
+                    ed.WriteMessage("\n插入文本已完成！！\n");
                 }
                 tr.Commit();
             }
             // Cleared so the next dialog starts from "not confirmed".
             Comm.wzkWenZi_State = false;
-            ed.WriteMessage("\n插入文本已完成！！\n");
             Ext.SetEnglishLanguage();
         }
     }

@@ -142,14 +142,16 @@ namespace InputMethod
                                     // The text is written back even when the dialog was dismissed,
                                     // using whatever the dialog left in the shared field.
                                     acEntText.TextString = Comm.wzkWenZi_InPutText;
+                                    // Cleared as in WenZi_Tc, so the next text dialog starts from "not confirmed".
+                                    Comm.wzkWenZi_State = false;
                                     Ext.SetEnglishLanguage();
                                 }
                                 // Commit runs whether or not either branch matched; with no change
                                 // made, it only closes the object.
                                 myT.Commit();//处理完成，提交修改
                             }
-                            acSSet.Dispose();
                             ed.SetImpliedSelection(acSSet);//动态选择对象
+                            acSSet.Dispose();
                         }
                     }
 

@@ -26,7 +26,6 @@ namespace InputMethod
                 // The table is opened for write even when the layer already exists.
                 lt = trans.GetObject(db.LayerTableId, OpenMode.ForWrite) as LayerTable;
                 LinetypeTable lineTypeTable = trans.GetObject(db.LinetypeTableId, OpenMode.ForRead) as LinetypeTable;//线型表
-                LinetypeTableRecord lineType = new LinetypeTableRecord();
                 if (!lt.Has(layerName))
                 {
                     LayerTableRecord layer = new LayerTableRecord();
@@ -109,9 +108,9 @@ namespace InputMethod
             {
                 TextStyleTable textStyleTable;
                 textStyleTable = trans.GetObject(db.TextStyleTableId, OpenMode.ForRead) as TextStyleTable;
-                TextStyleTableRecord textStyle = new TextStyleTableRecord();
                 if (!textStyleTable.Has(textStyleName))
                 {
+                    TextStyleTableRecord textStyle = new TextStyleTableRecord();
                     textStyle.Name = textStyleName;
                     // The font file names are the enum member names as written.
                     textStyle.BigFontFileName = eFontName.Hztxt.ToString();//大字体

@@ -32,7 +32,7 @@ namespace InputMethod
             try
             {
                 // A failure to set the variable is ignored, so start-up goes on.
-                Autodesk.AutoCAD.ApplicationServices.Core.Application.SetSystemVariable("CMDNAMES", 0);//动态输入
+                Autodesk.AutoCAD.ApplicationServices.Core.Application.SetSystemVariable("DYNMODE", 0);//动态输入
             }
             catch (System.Exception)
             {
@@ -180,20 +180,23 @@ namespace InputMethod
                         }
                     }
                 }
-                // These lists are not cleared first, so each run of ReadConfigFile_Tc appends
-                // another copy of every entry.
-                Comm.ShuRuFa_DefaultCommand2CN.Add("哦");
-                Comm.ShuRuFa_DefaultCommand2CN.Add("有");
-                Comm.ShuRuFa_DefaultCommand2CN.Add("无");
-                Comm.ShuRuFa_DefaultCommand2CN.Add("好");
-                Comm.ShuRuFa_DefaultCommand2CN.Add("差");
-                Comm.ShuRuFa_DefaultCommand2CN.Add("呆");
-                Comm.ShuRuFa_DefaultCommand2CN.Add("啊");
-                Comm.ShuRuFa_DefaultCommand2CN.Add("夜");
-                Comm.ShuRuFa_DefaultCommand2CN.Add("支");
+                // The defaults are added on the first read only; the English list is filled here
+                // alone, so a later run of ReadConfigFile_Tc finds it non-empty and adds no copy.
+                if (Comm.ShuRuFa_DefaultCommand2EN.Count == 0)
+                {
+                    Comm.ShuRuFa_DefaultCommand2CN.Add("哦");
+                    Comm.ShuRuFa_DefaultCommand2CN.Add("有");
+                    Comm.ShuRuFa_DefaultCommand2CN.Add("无");
+                    Comm.ShuRuFa_DefaultCommand2CN.Add("好");
+                    Comm.ShuRuFa_DefaultCommand2CN.Add("差");
+                    Comm.ShuRuFa_DefaultCommand2CN.Add("呆");
+                    Comm.ShuRuFa_DefaultCommand2CN.Add("啊");
+                    Comm.ShuRuFa_DefaultCommand2CN.Add("夜");
+                    Comm.ShuRuFa_DefaultCommand2CN.Add("支");
 
-                Comm.ShuRuFa_DefaultCommand2EN.Add("o");
-                Comm.ShuRuFa_DefaultCommand2EN.Add("p");
+                    Comm.ShuRuFa_DefaultCommand2EN.Add("o");
+                    Comm.ShuRuFa_DefaultCommand2EN.Add("p");
+                }
             }
         }
         /// <summary>

@@ -76,17 +76,20 @@ if (ResourceDecryptor.TryDecryptSection(52)) return;
         if (cb_TianZheng.Checked)
         {
             Comm.ShuRuFa_TianZheng = 1;
-            // These default commands are appended to ShuRuFa_DefaultCommand2CN every time the
-            // dialog is confirmed with this box checked.
-            Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(104));
-            Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(108));
-            Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(112));
-            Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(116));
-            Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(120));
-            Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(124));
-            Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(128));
-            Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(132));
-            Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(136));
+            // These default commands are appended to ShuRuFa_DefaultCommand2CN once, the first time
+            // the dialog is confirmed with this box checked.
+            if (!Comm.ShuRuFa_DefaultCommand2CN.Contains(ResourceDecryptor.DecryptString(104)))
+            {
+                Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(104));
+                Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(108));
+                Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(112));
+                Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(116));
+                Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(120));
+                Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(124));
+                Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(128));
+                Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(132));
+                Comm.ShuRuFa_DefaultCommand2CN.Add(ResourceDecryptor.DecryptString(136));
+            }
 
 
         }
@@ -143,8 +146,9 @@ if (ResourceDecryptor.TryDecryptSection(56)) return;
             j++;
         }
         //设置对话框选项状态为以前的选择状态
-        cbi_ChineseInput.SelectedIndex = Comm.ShuRuFa_ChineseIndex;
-        cbi_EnglishInput.SelectedIndex = Comm.ShuRuFa_EnglishIndex;
+        // A saved index past the installed layouts selects nothing.
+        cbi_ChineseInput.SelectedIndex = Comm.ShuRuFa_ChineseIndex < cbi_ChineseInput.Items.Count ? Comm.ShuRuFa_ChineseIndex : -1;
+        cbi_EnglishInput.SelectedIndex = Comm.ShuRuFa_EnglishIndex < cbi_EnglishInput.Items.Count ? Comm.ShuRuFa_EnglishIndex : -1;
         if (Comm.ShuRuFa_NotUsed == 0)  //0为系统使用该功能，1为不使用该功能
         {
             cb_NotUsed.Checked = false;
@@ -170,6 +174,7 @@ if (ResourceDecryptor.TryDecryptSection(56)) return;
             cb_TianZheng.Checked = false;
             
         }
+        cb_PreviewBlockCommand.Checked = Comm.ShuRuFa_CommandShow == 1;
         // Clearing first keeps entries from piling up if Load runs again on the same instance.
         lbx_DispCol.Items.Clear();
         foreach (string i in Comm.ShuRuFa_AdditionalCommand2CN)
@@ -186,7 +191,7 @@ if (ResourceDecryptor.TryDecryptSection(56)) return;
         Close();
     }
 
-    private void ShuRuFaSheZhi_KeyDown(object sender, PreviewKeyDownEventArgs e)
+    private void ShuRuFaSheZhi_KeyDown(object sender, KeyEventArgs e)
     {
 if (!ResourceDecryptor.TryDecryptSection(60)) return;
         // Enter saves only the two check box flags. The layouts, the extra commands and the
@@ -593,7 +598,7 @@ if (!ResourceDecryptor.TryDecryptSection(72)) return;
         this.Name = ResourceDecryptor.DecryptString(528);
         this.Text = ResourceDecryptor.DecryptString(532);
         this.Load += new System.EventHandler(this.ShuRuFaSheZhi_Load);
-        this.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.ShuRuFaSheZhi_KeyDown);
+        this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.ShuRuFaSheZhi_KeyDown);
         this.grp_Input.ResumeLayout(false);
         this.grp_Input.PerformLayout();
         this.grp_Else.ResumeLayout(false);
@@ -672,7 +677,7 @@ if (!ResourceDecryptor.TryDecryptSection(76)) return;
             }
             else
             {
-                System.IO.FileStream fs = new System.IO.FileStream(Comm.ProgramPath + ResourceDecryptor.DecryptString(536), System.IO.FileMode.Open, System.IO.FileAccess.Write);
+                System.IO.FileStream fs = new System.IO.FileStream(Comm.ProgramPath + ResourceDecryptor.DecryptString(536), System.IO.FileMode.Truncate, System.IO.FileAccess.Write);
                 StreamWriter sw = new StreamWriter(fs);
 
                 sw.WriteLine(ResourceDecryptor.DecryptString(540));
@@ -823,7 +828,7 @@ if (!ResourceDecryptor.TryDecryptSection(84)) return;
             }
             else
             {
-                System.IO.FileStream fs = new System.IO.FileStream(Comm.ProgramPath + ResourceDecryptor.DecryptString(536), System.IO.FileMode.Open, System.IO.FileAccess.Write);
+                System.IO.FileStream fs = new System.IO.FileStream(Comm.ProgramPath + ResourceDecryptor.DecryptString(536), System.IO.FileMode.Truncate, System.IO.FileAccess.Write);
                 StreamWriter sw = new StreamWriter(fs);
 
                 sw.WriteLine(ResourceDecryptor.DecryptString(576));
@@ -868,7 +873,7 @@ if (!ResourceDecryptor.TryDecryptSection(84)) return;
         }
         else
         {
-            System.IO.FileStream fs = new System.IO.FileStream(Comm.ProgramPath + ResourceDecryptor.DecryptString(536), System.IO.FileMode.Open, System.IO.FileAccess.Write);
+            System.IO.FileStream fs = new System.IO.FileStream(Comm.ProgramPath + ResourceDecryptor.DecryptString(536), System.IO.FileMode.Truncate, System.IO.FileAccess.Write);
             StreamWriter sw = new StreamWriter(fs);
 
             sw.WriteLine(ResourceDecryptor.DecryptString(576));
@@ -908,7 +913,6 @@ if (ResourceDecryptor.TryDecryptSection(92)) return;
         this.textBox1.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
         this.textBox1.Size = new System.Drawing.Size(377, 151);
         this.textBox1.TabIndex = 0;
-        this.textBox1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Biaodingzuobiao_KeyDown);
         this.textBox1.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.textBox1_DoubleClick);
         // 
         // but_Modify
