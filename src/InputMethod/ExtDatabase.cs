@@ -65,11 +65,11 @@ namespace InputMethod
             {
                 // AddTextStyle runs its own transaction nested in this one. It commits into this
                 // transaction, so the new style can be used here.
-                textStyleId=textStyleId= AddTextStyle(db, textStyleName);
+                textStyleId = AddTextStyle(db, textStyleName);
 
                 BlockTable bt;
                 bt = trans.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable;
-                BlockTableRecord btr = (BlockTableRecord)trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
+                BlockTableRecord btr = trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
                 DBText text = new DBText();
                 text.TextString = textString;
                 text.Height = height;

@@ -38,10 +38,8 @@ namespace InputMethod
                 // bad input look alike.
                 return double.Parse(str, System.Globalization.NumberStyles.Any);
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
-                System.Exception Exception = ex;
-                Exception.GetType();
                 return 0;
             }
         }
