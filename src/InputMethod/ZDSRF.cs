@@ -56,7 +56,7 @@ if (ResourceDecryptor.TryDecryptSection(52)) return;
         if (cb_NotUsed.Checked)
         {
             // Flags are stored as integers, 1 for checked and 0 for unchecked, matching how
-            // ShuRuFa_Load turns them back into check box states.
+            // ShuRuFaSheZhi_Load turns them back into check box states.
             Comm.ShuRuFa_NotUsed = 1;
         }
         else
@@ -643,7 +643,7 @@ public class MarkTextForm : Form
 
     }
 
-    private void Biaodingzuobiao_KeyDown(object sender, KeyEventArgs e)
+    private void MarkTextForm_KeyDown(object sender, KeyEventArgs e)
     {
 if (!ResourceDecryptor.TryDecryptSection(76)) return;
         if (e.KeyCode == Keys.Escape)  //必须主窗体、子窗体都设置KeyPreview属性为true。使【Esc】【Enter】能在主子窗体之间转换
@@ -762,7 +762,7 @@ if (ResourceDecryptor.TryDecryptSection(80)) return;
         this.MinimizeBox = false;
         this.Name = ResourceDecryptor.DecryptString(568);
         this.Text = ResourceDecryptor.DecryptString(572);
-        this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Biaodingzuobiao_KeyDown);
+        this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.MarkTextForm_KeyDown);
         this.ResumeLayout(false);
         this.PerformLayout();
 
@@ -797,7 +797,7 @@ public class TextInputForm : Form
 
     }
 
-    private void Biaodingzuobiao_KeyDown(object sender, KeyEventArgs e)
+    private void TextInputForm_KeyDown(object sender, KeyEventArgs e)
     {
 if (!ResourceDecryptor.TryDecryptSection(84)) return;
         if (e.KeyCode == Keys.Escape)  //必须主窗体、子窗体都设置KeyPreview属性为true。使【Esc】【Enter】能在主子窗体之间转换
@@ -938,7 +938,7 @@ if (ResourceDecryptor.TryDecryptSection(92)) return;
         this.KeyPreview = true;
         this.Name = ResourceDecryptor.DecryptString(584);
         this.Text = ResourceDecryptor.DecryptString(588);
-        this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Biaodingzuobiao_KeyDown);
+        this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.TextInputForm_KeyDown);
         this.ResumeLayout(false);
         this.PerformLayout();
 
